@@ -42,6 +42,9 @@ public static class Program {
 	static void look(App app) {
 		System.Console.WriteLine("countdown " + app.countdownText.text);
 		foreach (Camera cam in Object.FindObjectsOfType<Camera>()) {
+			if (!cam.enabled) {
+				continue;
+			}
 			foreach (Component c in Object.FindObjectsOfType<Component>()) {
 				Vector3 p = cam.WorldToScreenPoint(c.transform.position);
 				string what = null, after = "";
@@ -54,7 +57,7 @@ public static class Program {
 					what = (guest.GetComponent<Player>() ? "player " : "guest ") + guest.name;
 					after = guest.isImportantNPC ? " important" : "";
 				}
-				if (cam.enabled && what != null && p.x >= 0 && p.x <= 800 && p.y >= 0 && p.y <= 600) {
+				if (what != null && p.x >= 0 && p.x <= 800 && p.y >= 0 && p.y <= 600) {
 					System.Console.WriteLine("{0} at {1:0},{2:0}{3}", what, p.x, p.y, after);
 				}
 			}
@@ -71,15 +74,15 @@ public static class Program {
 		GameObject money = new GameObject("money");
 		money.SetActive(false);
 		money.AddComponent<SpriteRenderer>();
-		money.AddComponent<Rigidbody2D>().drag = 1;
+		money.AddComponent<Rigidbody2D>().drag = 3;
 		circle(money, 0.1f, false);
 		FallingMoney bill = money.AddComponent<FallingMoney>();
 		bill.velocityWobbleAmount = new Vector3(1, 1, 0);
 		bill.velocityWobbleCycleRate = new Vector3(1, 1, 0);
 
-		Partygoer body = partygoer("player", null, 0, 0, 3, effect, swirl, money);
+		Partygoer body = partygoer("player", null, 0, -10, 30, effect, swirl, money);
 		body.name = "you";
-		body.velocityWobbleAmount = new Vector3(0.2f, 0.2f, 0);
+		body.velocityWobbleAmount = new Vector3(2, 2, 0);
 		Player player = body.gameObject.AddComponent<Player>();
 		player.myself = body;
 		player.hatList.AddRange(new[] { "red", "blue", "black" });
@@ -90,11 +93,11 @@ public static class Program {
 		Level level = levelObject.AddComponent<Level>();
 		level.playerSpawn = sprite("spawn", levelObject.transform, 0, 0).AddComponent<SpawnPoint>();
 		GameObject exit = node("exit", levelObject.transform, 6, 0);
-		circle(exit, 0.5f, true);
+		circle(exit, 0.8f, true);
 		level.exit = exit.AddComponent<Exit>();
-		float[] spots = { -2, 2.2f, 2, 2.2f, -2, -2.2f, 2, -2.2f, -5, 2.5f, 5, -2.5f };
+		float[] spots = { -2, 2.6f, 2, 2.6f, -2, -2.6f, 2, -2.6f, -5, 2.6f, 5, -2.6f };
 		for (int i = 0; i < spots.Length; i += 2) {
-			partygoer("guest", levelObject.transform, spots[i], spots[i + 1], 1, effect, swirl, money);
+			partygoer("guest", levelObject.transform, spots[i], spots[i + 1], 10, effect, swirl, money);
 		}
 		for (int i = 0; i < 2; i++) {
 			GameObject drink = node("drink", levelObject.transform, -3.5f - 2 * i, 0.5f);
@@ -232,10 +235,14 @@ public static class Program {
 	/// </summary>
 	static Partygoer partygoer(string name, Transform parent, float x, float y, float maxSpeed, GameObject effect, GameObject swirl, GameObject money) {
 		GameObject go = sprite(name, parent, x, y);
-		go.AddComponent<Rigidbody2D>().drag = 2;
+		// With this mass and drag a body keeps maxSpeed / 10 units a second and a bump pushes it
+		// about a unit.
+		Rigidbody2D rb = go.AddComponent<Rigidbody2D>();
+		rb.mass = 10;
+		rb.drag = 2;
 		Partygoer p = go.AddComponent<Partygoer>();
 		p.maxSpeed = maxSpeed;
-		p.velocityWobbleAmount = new Vector3(0.5f, 0.5f, 0);
+		p.velocityWobbleAmount = new Vector3(5, 5, 0);
 		p.velocityWobbleCycleRate = new Vector3(0.3f, 0.4f, 0);
 		circle(node("Wings", go.transform, 0, 0.1f), 0.45f, false).gameObject.AddComponent<Wings>();
 		circle(node("Body", go.transform, 0, 0), 0.4f, false).gameObject.AddComponent<Body>();
