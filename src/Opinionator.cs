@@ -141,7 +141,7 @@ public class Opinionator {
 		string opinion;
 		float rand = UnityEngine.Random.value;
 		if (rand > 0.75f) {
-			opinion = "odor:has-odor:cigars:the smell of cigars";
+			opinion = "odor:has-odor:cigar:the smell of cigars";
 		} else if (rand > 0.50) {
 			opinion = "odor:has-odor:perfume:the smell of perfume";
 		} else if (rand > 0.25) {

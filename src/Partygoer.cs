@@ -543,17 +543,14 @@ public class Partygoer : MonoBehaviour
         while (numLikes > 0)
         {
             string opinion = Opinionator.getRandomPositiveOpinion();
-            
-            likedProperties.Add(opinion);
 
-            // The new like was just added, so this check always matches on the first pass. It
-            // draws negative opinions until one is not in likedProperties, and that value is then
-            // unused.
+            // A like is drawn again until it is not yet a like.
             while (Opinionator.opinionHasExactMatchInList(opinion, likedProperties))
             {
                 opinion = Opinionator.getRandomNegativeOpinion();
             }
             
+            likedProperties.Add(opinion);
             numLikes--;
         }
         
