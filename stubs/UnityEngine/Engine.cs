@@ -19,6 +19,7 @@ namespace UnityEngine {
 			Time.deltaTime = 0;
 			Input.axes.Clear();
 			Input.clicked = false;
+			Input.mousePosition = Vector3.zero;
 		}
 
 		/// <summary>
