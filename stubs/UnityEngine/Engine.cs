@@ -65,13 +65,13 @@ namespace UnityEngine {
 
 		static void collide() {
 			CircleCollider2D[] colliders = Object.FindObjectsOfType<CircleCollider2D>();
+			Rigidbody2D[] bodies = System.Array.ConvertAll(colliders, c => c.attachedRigidbody);
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Length; i++) {
 				for (int j = i + 1; j < colliders.Length; j++) {
 					CircleCollider2D a = colliders[i], b = colliders[j];
-					Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
 					Vector3 apart = a.transform.position - b.transform.position;
-					if ((!bodyA && !bodyB) || bodyA == bodyB || new Vector2(apart.x, apart.y).magnitude >= a.radius + b.radius) {
+					if ((!bodies[i] && !bodies[j]) || bodies[i] == bodies[j] || new Vector2(apart.x, apart.y).magnitude >= a.radius + b.radius) {
 						continue;
 					}
 					now.Add((a, b));

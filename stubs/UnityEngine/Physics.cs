@@ -77,8 +77,9 @@ namespace UnityEngine {
 		public Rigidbody2D attachedRigidbody {
 			get {
 				for (Transform t = transform; t; t = t.parent) {
-					if (t.GetComponent<Rigidbody2D>()) {
-						return t.GetComponent<Rigidbody2D>();
+					Rigidbody2D body = t.GetComponent<Rigidbody2D>();
+					if (body) {
+						return body;
 					}
 				}
 				return null;
