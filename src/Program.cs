@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 using System.Globalization;
 
 /// <summary>
@@ -36,7 +37,8 @@ public static class Program {
 	}
 
 	/// <summary>
-	/// Prints the countdown, then each text, button and partygoer in an enabled camera's view.
+	/// Prints the countdown, then each text, button, partygoer with the sprites on its body, and
+	/// other sprite in an enabled camera's view.
 	/// </summary>
 	static void look(App app) {
 		System.Console.WriteLine("countdown " + app.countdownText.text);
@@ -54,7 +56,16 @@ public static class Program {
 				} else if (c is Partygoer) {
 					Partygoer guest = (Partygoer)c;
 					what = (guest.GetComponent<Player>() ? "player " : "guest ") + guest.name;
-					after = guest.isImportantNPC ? " important" : "";
+					List<string> worn = new List<string>();
+					foreach (SpriteRenderer sr in guest.GetComponentsInChildren<SpriteRenderer>()) {
+						if (sr.enabled && sr.gameObject != guest.gameObject) {
+							worn.Add(sr.name);
+						}
+					}
+					after = (guest.isImportantNPC ? " important" : "") + (worn.Count > 0 ? ": " + string.Join(", ", worn) : "");
+				} else if (c is SpriteRenderer && ((SpriteRenderer)c).enabled && !c.GetComponent<Button>() && !c.GetComponent<Partygoer>()
+					&& !(c.transform.parent && c.transform.parent.GetComponent<Partygoer>())) {
+					what = "sprite " + c.name;
 				}
 				if (what != null && p.x >= 0 && p.x <= 800 && p.y >= 0 && p.y <= 600) {
 					System.Console.WriteLine("{0} at {1:0},{2:0}{3}", what, p.x, p.y, after);
@@ -67,7 +78,6 @@ public static class Program {
 	/// Makes the whole scene and joins its parts as their inspector fields expect; no frame runs.
 	/// </summary>
 	public static App build() {
-		GameObject effect = prefab("effect");
 		GameObject swirl = prefab("swirl");
 		swirl.AddComponent<DrunkSwirl>();
 		GameObject money = new GameObject("money");
@@ -79,7 +89,7 @@ public static class Program {
 		bill.velocityWobbleAmount = new Vector3(1, 1, 0);
 		bill.velocityWobbleCycleRate = new Vector3(1, 1, 0);
 
-		Partygoer body = partygoer("player", null, 0, -10, 30, effect, swirl, money);
+		Partygoer body = partygoer("player", null, 0, -10, 30, swirl, money);
 		body.name = "you";
 		body.velocityWobbleAmount = new Vector3(2, 2, 0);
 		Player player = body.gameObject.AddComponent<Player>();
@@ -96,7 +106,7 @@ public static class Program {
 		level.exit = exit.AddComponent<Exit>();
 		float[] spots = { -2, 2.6f, 2, 2.6f, -2, -2.6f, 2, -2.6f, -5, 2.6f, 5, -2.6f };
 		for (int i = 0; i < spots.Length; i += 2) {
-			partygoer("guest", levelObject.transform, spots[i], spots[i + 1], 10, effect, swirl, money);
+			partygoer("guest", levelObject.transform, spots[i], spots[i + 1], 10, swirl, money);
 		}
 		for (int i = 0; i < 2; i++) {
 			GameObject drink = node("drink", levelObject.transform, -3.5f - 2 * i, 0.5f);
@@ -110,8 +120,8 @@ public static class Program {
 		PartyMode partyMode = partyObject.AddComponent<PartyMode>();
 		partyMode.player = player;
 		partyMode.levels = new[] { level };
-		partyMode.goodImpressionGenerator = generator("good impressions", partyObject.transform, effect, null);
-		partyMode.badImpressionGenerator = generator("bad impressions", partyObject.transform, effect, null);
+		partyMode.goodImpressionGenerator = generator("good impressions", partyObject.transform, prefab("good impressions"), null);
+		partyMode.badImpressionGenerator = generator("bad impressions", partyObject.transform, prefab("bad impressions"), null);
 		partyMode.partyCam = camera("party camera", 0, 0);
 		partyMode.nameList = new[] { "Ann", "Bob", "Cleo", "Dev", "Eve", "Finn", "Gus", "Hana", "Ida", "Jo" };
 
@@ -232,7 +242,7 @@ public static class Program {
 	/// A guest's body, or the player's: parts with colliders, outfit objects and effect generators
 	/// that follow it and stay off until its own code turns them on.
 	/// </summary>
-	static Partygoer partygoer(string name, Transform parent, float x, float y, float maxSpeed, GameObject effect, GameObject swirl, GameObject money) {
+	static Partygoer partygoer(string name, Transform parent, float x, float y, float maxSpeed, GameObject swirl, GameObject money) {
 		GameObject go = sprite(name, parent, x, y);
 		// With this mass and drag a body keeps maxSpeed / 10 units a second and a bump pushes it
 		// about a unit.
@@ -258,9 +268,9 @@ public static class Program {
 		p.moneyGenerator = generator("money", go.transform, money, go.transform);
 		p.moneyGenerator.genOffsetMin = new Vector3(0.8f, -0.2f, 0);
 		p.moneyGenerator.genOffsetMax = new Vector3(1.2f, 0.2f, 0);
-		p.smokeGenerator = generator("smoke", go.transform, effect, go.transform);
-		p.cologneGenerator = generator("cologne", go.transform, effect, go.transform);
-		p.perfumeGenerator = generator("perfume", go.transform, effect, go.transform);
+		p.smokeGenerator = generator("smoke", go.transform, prefab("smoke"), go.transform);
+		p.cologneGenerator = generator("cologne", go.transform, prefab("cologne"), go.transform);
+		p.perfumeGenerator = generator("perfume", go.transform, prefab("perfume"), go.transform);
 		return p;
 	}
 }
