@@ -78,6 +78,7 @@ public static class Program {
 	/// Makes the whole scene and joins its parts as their inspector fields expect; no frame runs.
 	/// </summary>
 	public static App build() {
+		GameObject smoke = prefab("smoke"), cologne = prefab("cologne"), perfume = prefab("perfume");
 		GameObject swirl = prefab("swirl");
 		swirl.AddComponent<DrunkSwirl>();
 		GameObject money = new GameObject("money");
@@ -89,7 +90,7 @@ public static class Program {
 		bill.velocityWobbleAmount = new Vector3(1, 1, 0);
 		bill.velocityWobbleCycleRate = new Vector3(1, 1, 0);
 
-		Partygoer body = partygoer("player", null, 0, -10, 30, swirl, money);
+		Partygoer body = partygoer("player", null, 0, -10, 30, smoke, cologne, perfume, swirl, money);
 		body.name = "you";
 		body.velocityWobbleAmount = new Vector3(2, 2, 0);
 		Player player = body.gameObject.AddComponent<Player>();
@@ -106,7 +107,7 @@ public static class Program {
 		level.exit = exit.AddComponent<Exit>();
 		float[] spots = { -2, 2.6f, 2, 2.6f, -2, -2.6f, 2, -2.6f, -5, 2.6f, 5, -2.6f };
 		for (int i = 0; i < spots.Length; i += 2) {
-			partygoer("guest", levelObject.transform, spots[i], spots[i + 1], 10, swirl, money);
+			partygoer("guest", levelObject.transform, spots[i], spots[i + 1], 10, smoke, cologne, perfume, swirl, money);
 		}
 		for (int i = 0; i < 2; i++) {
 			GameObject drink = node("drink", levelObject.transform, -3.5f - 2 * i, 0.5f);
@@ -242,7 +243,7 @@ public static class Program {
 	/// A guest's body, or the player's: parts with colliders, outfit objects and effect generators
 	/// that follow it and stay off until its own code turns them on.
 	/// </summary>
-	static Partygoer partygoer(string name, Transform parent, float x, float y, float maxSpeed, GameObject swirl, GameObject money) {
+	static Partygoer partygoer(string name, Transform parent, float x, float y, float maxSpeed, GameObject smoke, GameObject cologne, GameObject perfume, GameObject swirl, GameObject money) {
 		GameObject go = sprite(name, parent, x, y);
 		// With this mass and drag a body keeps maxSpeed / 10 units a second and a bump pushes it
 		// about a unit.
@@ -268,9 +269,9 @@ public static class Program {
 		p.moneyGenerator = generator("money", go.transform, money, go.transform);
 		p.moneyGenerator.genOffsetMin = new Vector3(0.8f, -0.2f, 0);
 		p.moneyGenerator.genOffsetMax = new Vector3(1.2f, 0.2f, 0);
-		p.smokeGenerator = generator("smoke", go.transform, prefab("smoke"), go.transform);
-		p.cologneGenerator = generator("cologne", go.transform, prefab("cologne"), go.transform);
-		p.perfumeGenerator = generator("perfume", go.transform, prefab("perfume"), go.transform);
+		p.smokeGenerator = generator("smoke", go.transform, smoke, go.transform);
+		p.cologneGenerator = generator("cologne", go.transform, cologne, go.transform);
+		p.perfumeGenerator = generator("perfume", go.transform, perfume, go.transform);
 		return p;
 	}
 }
