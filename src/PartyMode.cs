@@ -42,16 +42,16 @@ public class PartyMode : MonoBehaviour
     }
 
     /// <summary>
-    /// The duration argument is not used. Movement is stepped with Time.deltaTime, and timeAtParty
-    /// is never advanced in this class.
+    /// timeAtParty advances by the duration. Movement is stepped with Time.deltaTime.
     /// </summary>
     public void update(float duration)
     {
+        timeAtParty += duration;
         // when do we exit PartyMode?
         if (player.isUnconscious())
         {
             // exit() is not a return, so the partygoers are still stepped this frame. A level-exit
-            // flag can also stay set until a later frame if the player passes out first.
+            // flag set in the same frame is cleared when the next party is entered.
             exit("drink");
         }
         else if (timeAtParty > partyDuration)
@@ -107,13 +107,13 @@ public class PartyMode : MonoBehaviour
     {
         partyCam.enabled = true;
         timeAtParty = 0;
+        currentLevel.exit.wasReached = false;
 
         if (partygoers != null)
         {
             foreach (Partygoer p in partygoers)
             {
-                // Re-applies each guest's colour from its current flag. Calling
-                // setImportance(false) again dims an unimportant guest a little more each time.
+                // Re-applies each guest's colour from its current flag.
                 p.setImportance(p.isImportantNPC);
             }
         }

@@ -547,7 +547,7 @@ public class Partygoer : MonoBehaviour
             // A like is drawn again until it is not yet a like.
             while (Opinionator.opinionHasExactMatchInList(opinion, likedProperties))
             {
-                opinion = Opinionator.getRandomNegativeOpinion();
+                opinion = Opinionator.getRandomPositiveOpinion();
             }
             
             likedProperties.Add(opinion);
@@ -576,7 +576,6 @@ public class Partygoer : MonoBehaviour
     public void setImportance(bool isImportant)
     {
         SpriteRenderer sr = this.GetComponent<SpriteRenderer>();
-        Color col = sr.color;
         if (isImportant)
         {
             // Color takes values from 0 to 1, so 255 is far out of range. Important guests end up
@@ -585,9 +584,8 @@ public class Partygoer : MonoBehaviour
         }
         else
         {
-            // Multiplies the current colour, so each call without importance darkens the sprite by
-            // another 10%.
-            sr.color = new Color(col.r * 0.9f, col.g * 0.9f, col.b * 0.9f, 0.6f);
+            // A fixed 90% grey, however often it is called.
+            sr.color = new Color(0.9f, 0.9f, 0.9f, 0.6f);
         }
         isImportantNPC = isImportant;
     }

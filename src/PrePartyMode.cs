@@ -174,13 +174,13 @@ public class PrePartyMode : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Driven by the caller with a duration, not by Unity's Update; timeOnScreen is never advanced
-	/// here, so the limit only triggers if it is set elsewhere.
+	/// Driven by the caller with a duration, not by Unity's Update; timeOnScreen advances by it.
 	/// </summary>
 	public void update (float duration)
 	{
 		if (countdownText && !this.finished) {
 		}
+		timeOnScreen += duration;
 		// Once time is up, exitMode runs again on every call.
 		if (timeOnScreen < timeLimit) {
 			// process input
@@ -283,6 +283,7 @@ public class PrePartyMode : MonoBehaviour
 	public void enterMode ()
 	{
 		modeCamera.enabled = true;
+		timeOnScreen = 0;
 
 		matchPlayerInventory ();
 	}

@@ -72,9 +72,14 @@ public class JobTests {
 		Assert.Equal("60", s.app.countdownText.text);
 		s.wait(10);
 		Assert.Equal("59", s.app.countdownText.text);
-		s.click("go", "go");
+		// Planning ends by itself after its own minute, and each planning screen gets a whole one.
+		s.wait(51);
+		Assert.True(s.party.partyCam.enabled);
 		s.wait(60);
 		Assert.Equal("TIME has done you in", s.app.deadMode.gotchaText.text);
+		s.click(s.app.deadMode.modeCamera, s.app.deadMode.exitButton.transform.position);
+		s.wait(1);
+		Assert.True(s.pre.modeCamera.enabled);
 	}
 
 	[Fact]
