@@ -161,8 +161,6 @@ public class Opinionator {
 			// drinks-above 0 means at least one drink; drinks-below 1 means none.
 			return "alcohol:drinks-above:0:drunks";
 		} else {
-			// Both money opinions match moneyType exactly, so "none" must be the moneyType string
-			// used.
 			return "alcohol:drinks-below:1:teatotallers";
 		}
 	}
@@ -171,6 +169,8 @@ public class Opinionator {
 	public static string getRandomMoneyOpinion() {
 		float rand = UnityEngine.Random.value;
 		
+		// Both money opinions match moneyType exactly, so "none" must be the moneyType string
+		// used.
 		if (rand > 0.50f) {
 			return "money:money-type:bags:affluence";
 		} else {
